@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO.Ports;
 using System.Net;
 using NodaTime;
+using InternalLogger = Jalrobex.EventLogger;
 
 namespace ValleRio.Device
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO.Ports;
 using System.Text.RegularExpressions;
+using InternalLogger = Jalrobex.EventLogger;
 
 namespace ValleRio.Device
 {

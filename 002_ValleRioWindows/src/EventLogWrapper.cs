@@ -1,4 +1,3 @@
-using ASCOM.Tools;
 using ASCOM.Common.Interfaces;
 
 namespace ValleRio.Windows

@@ -1,0 +1,9 @@
+namespace ValleRio.Device
+{
+    /// <summary>
+    /// How a device is reached.
+    /// </summary>
+    public abstract class DeviceEndpoint
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ValleRio.Device
+{
+    public interface ITransactionIdGenerator
+    {
+        int GetNextTransactionId();
+    }
+}
