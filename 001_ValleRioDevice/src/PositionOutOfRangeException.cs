@@ -15,11 +15,8 @@ namespace ValleRio.Device
         {
             
         }
-        /// <summary>
-        /// The message always names 0 as the lower bound, even when a different min is passed in.
-        /// </summary>
         public PositionOutOfRangeException(string paramName, int actual, int max, int min = 0)
-            : base(paramName, actual, "The specified position [" + actual + "] is outside the allowable range of [0] to [" + max + "] steps.")
+            : base(paramName, actual, "The specified position [" + actual + "] is outside the allowable range of [" + min + "] to [" + max + "] steps.")
         {
             this.MinValue = min;
             this.MaxValue = max;

@@ -63,7 +63,7 @@ namespace ValleRio.Device
                     }
                 }
             }
-            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException || ex is InvalidOperationException)
+            catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
             {
                 // Close ends the read.
             }

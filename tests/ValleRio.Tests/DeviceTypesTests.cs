@@ -54,7 +54,7 @@ namespace ValleRio.Tests
 
             exception.GetObjectData(info, new StreamingContext());
 
-            Assert.Contains("[12] is outside the allowable range of [0] to [10]", exception.Message);
+            Assert.Contains("[12] is outside the allowable range of [2] to [10]", exception.Message);
             Assert.Equal(10, info.GetInt32("MaxValue"));
             Assert.Equal(2, info.GetInt32("MinValue"));
         }
