@@ -185,9 +185,9 @@ namespace ValleRio.Device
         {
             get
             {
-                // With no configuration cached, the version defaults to 0.0.0, so support reads as
-                // false until GETCFG has succeeded.
-                if (new Version(this.HubInfo?.FirmwareVersion ?? "0.0.0") >= new Version(1, 0, 0))
+                // HubConfiguration sends GETCFG when no fresh configuration is cached; a reply
+                // without a firmware version defaults to 0.0.0, so support reads as false.
+                if (new Version(this.HubConfiguration?.FirmwareVersion ?? "0.0.0") >= new Version(1, 0, 0))
                 {
                     return true;
                 }

@@ -72,6 +72,7 @@ namespace ValleRio.Tests
         [Fact]
         public void SerialNumberNeedsFirmwareOneOrLater()
         {
+            Assert.Equal(this.hub.SerialNumber, this.controller.SerialNumber);
             Assert.Equal("1.2.0", this.controller.HubConfiguration.FirmwareVersion);
             Assert.Equal(this.hub.SerialNumber, this.controller.SerialNumber);
 
