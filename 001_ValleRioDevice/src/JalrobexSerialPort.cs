@@ -19,11 +19,10 @@ namespace ValleRio.Device
         }
 
         /// <summary>
-        /// This hides SerialPort.NewLine rather than overriding it. ReadLine and WriteLine in the
-        /// base class still use the base property, so setting this one does not change their
-        /// terminator.
+        /// SerialPort.NewLine is not virtual, so this hides it and forwards to it; ReadLine and
+        /// WriteLine in the base class use the terminator set here.
         /// </summary>
-        public new string NewLine { get; set; }
+        public new string NewLine { get { return base.NewLine; } set { base.NewLine = value; } }
 
         /// <summary>
         /// Each ISerialPort member below is an explicit implementation that forwards straight to

@@ -98,11 +98,11 @@ namespace ValleRio.Device
         /// <param name="record">Record.</param>
         static KeyValuePair<string, string> CreateKeyValuePair(string record)
         {
-            // Splitting at the last '=' keeps any earlier '=' in the key. For example "a=b=c"
-            // gives the key "a=b" and the value "c".
-            var equalsPos = record.LastIndexOf('=');
+            // Splitting at the first '=' keeps any later '=' in the value. For example "a=b=c"
+            // gives the key "a" and the value "b=c".
+            var equalsPos = record.IndexOf('=');
             // Without an '=' the position is -1, so this check sees the whole record as a value of
-            // at least one character. A record ending in '=' fails here.
+            // at least one character. A record whose only '=' is its last character fails here.
             if (record.Length - equalsPos - 1 < 1)
             {
                 throw new System.ArgumentException("The record does not appear to contain a value.");

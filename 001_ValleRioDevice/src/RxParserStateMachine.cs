@@ -139,7 +139,7 @@ namespace ValleRio.Device
 
             static KeyValuePair<string, string> CreateKeyValuePair(string record)
             {
-                var equalsPos = record.LastIndexOf('=');
+                var equalsPos = record.IndexOf('=');
                 if (record.Length - equalsPos - 1 < 1)
                 {
                     throw new ArgumentException("The record does not appear to contain a value.");

@@ -45,11 +45,11 @@ namespace ValleRio.Tests
         [Fact]
         public void ParseCollectionRules()
         {
-            var records = new[] { "bad line", "A = 1", "A = 2", "B = 2", "x=y = 0" };
+            var records = new[] { "bad line", "A = 1", "A = 2", "B = 2", "x = 0" };
 
             Assert.Equal(1, records.GetInteger("A"));
             Assert.Throws<ArgumentException>(() => records.GetString("Missing"));
-            Assert.False(records.GetBoolean("x=y"));
+            Assert.False(records.GetBoolean("x"));
             Assert.True(new[] { "C = 1" }.GetBoolean("C"));
             Assert.Throws<ArgumentException>(() => records.GetBoolean("B"));
         }
