@@ -95,7 +95,7 @@ namespace ValleRio.Device
             }
         }
 
-        internal HubIPSettings LastHubIPSetings;
+        internal HubIPSettings LastHubIPSettings;
 
         public HubIPSettings CachedHubIPSettings
         {
@@ -103,12 +103,12 @@ namespace ValleRio.Device
             {
                 // A stale cache refetches with GETHIP, which can throw on timeout or on a device
                 // error reply.
-                if ((this.LastHubIPSetings == null) ||
-                    (this.LastHubIPSetings.IsOlderThan(ipConfigTimeToLive)))
+                if ((this.LastHubIPSettings == null) ||
+                    (this.LastHubIPSettings.IsOlderThan(ipConfigTimeToLive)))
                 {
                     GetHubIPConfiguration();
                 }
-                return this.LastHubIPSetings;
+                return this.LastHubIPSettings;
             }
         }
 
@@ -239,7 +239,7 @@ namespace ValleRio.Device
                     this.Inclinometer = PropertyBinder.BindProperties<InclinometerInfo>(transaction.Response);
                     break;
 				case "GETHIP":
-                    this.LastHubIPSetings = PropertyBinder.BindProperties<HubIPSettings>(transaction.Response);
+                    this.LastHubIPSettings = PropertyBinder.BindProperties<HubIPSettings>(transaction.Response);
 					break;
                 case "GETSER":
                     // Unlike the other records, only the integer is kept, so this value has no
