@@ -417,12 +417,12 @@ namespace ValleRio.Device
             // Response being set.
             if (!transaction.WaitForResponse())
             {
-                throw new System.TimeoutException("The device did not respond in the allotted time").AddTransactionDetails(transaction);
+                throw new TimeoutException("The device did not respond in the allotted time").AddTransactionDetails(transaction);
             }
 
             if (transaction.IsError)
             {
-                throw new System.InvalidOperationException(transaction.Response["ERROR TEXT"]).AddTransactionDetails(transaction);
+                throw new InvalidOperationException(transaction.Response["ERROR TEXT"]).AddTransactionDetails(transaction);
             }
             return transaction;
         }

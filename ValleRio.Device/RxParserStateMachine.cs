@@ -15,9 +15,9 @@ namespace ValleRio.Device
         /// <summary>
         /// Marks the beginning of a valid response "!22"
         /// </summary>
-        static readonly System.Text.RegularExpressions.Regex ParseResponseHeader = new System.Text.RegularExpressions.Regex(@"^!(?<TID>\d\d)?$");
+        static readonly Regex ParseResponseHeader = new Regex(@"^!(?<TID>\d\d)?$");
 
-        readonly System.Action<DeviceResponse> notifyResponseAccepted;
+        readonly Action<DeviceResponse> notifyResponseAccepted;
 
         internal IParserState CurrentState;
 
@@ -25,7 +25,7 @@ namespace ValleRio.Device
         /// Initializes a new instance of the <see cref="T:ValleRio.Device.RxParserStateMachine"/> class.
         /// </summary>
         /// <param name="responseDecodedAction">Response decoded action.</param>
-        internal RxParserStateMachine(System.Action<DeviceResponse> responseDecodedAction)
+        internal RxParserStateMachine(Action<DeviceResponse> responseDecodedAction)
         {
             this.notifyResponseAccepted = responseDecodedAction;
             this.CurrentState = new WaitingForStart(this);
